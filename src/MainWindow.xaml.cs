@@ -1,0 +1,57 @@
+using System;
+using System.Reactive.Disposables;
+using ReactiveUI;
+using System.Windows;
+using TelbeRia.ViewModels;
+using Wpf.Ui.Appearance;
+using Watcher = Wpf.Ui.Appearance.Watcher;
+
+namespace TelbeRia;
+
+public class MainWindowBase : RxUiWindow<MainWindowViewModel>
+{
+}
+
+public partial class MainWindow
+{
+    private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+    {
+        // Mica background with accents following the system; accents are left unchanged in
+        // high-contrast mode.
+        Watcher.Watch(
+            this,                          // Window class
+            BackgroundType.Mica,           // Background type
+            true    ,                     // Whether to change accents automatically
+            false                          // Do not change in high accessibility mode
+        );
+    }
+
+    private void BindViewModel(CompositeDisposable d)
+    {
+        this.OneWayBind(ViewModel,
+                vm => vm.Router,
+                v => v.RoutedViewHost.Router)
+            .DisposeWith(d);
+
+        // Opens the device page at once, so the Router binding above must already be in place.
+        ViewModel.NavigateToSelectDevicesPage.Execute()
+            .Subscribe()
+            .DisposeWith(d);
+
+        this.OneWayBind(ViewModel,
+                vm => vm.Title,
+                v => v.TitleBar.Title)
+            .DisposeWith(d);
+        
+        // Each side-menu item runs its navigation command; the bindings are released with the
+        // disposable set d.
+        this.BindCommand(ViewModel, vm => vm.NavigateToSelectDevicesPage, v => v.NFCReaderButton)
+            .DisposeWith(d);
+        
+        this.BindCommand(ViewModel, vm => vm.NavigateToSettingPage, v => v.SettingButton)
+            .DisposeWith(d);
+        
+        this.BindCommand(ViewModel, vm => vm.NavigateToAboutPage, v => v.AboutButton)
+            .DisposeWith(d);
+    }
+}

@@ -2,6 +2,9 @@ using System;
 using System.Reactive.Disposables;
 using ReactiveUI;
 using System.Windows;
+using System.Windows.Interop;
+using Splat;
+using TelbeRia.Services;
 using TelbeRia.ViewModels;
 using Wpf.Ui.Appearance;
 using Watcher = Wpf.Ui.Appearance.Watcher;
@@ -14,6 +17,19 @@ public class MainWindowBase : RxUiWindow<MainWindowViewModel>
 
 public partial class MainWindow
 {
+    public MainWindow()
+    {
+        InitializeComponent();
+        ViewModel = new MainWindowViewModel();
+        Locator.Current.GetService<DialogService>()!.Dialog = RootDialog;
+
+        // Device changes reach the window procedure, whose hook needs the handle that exists from
+        // SourceInitialized on.
+        SourceInitialized += (_, _) => HwndSource.FromHwnd(new WindowInteropHelper(this).Handle).AddHook(ViewModel.WndProc);
+
+        this.WhenActivated(BindViewModel);
+    }
+
     private void MainWindow_Loaded(object sender, RoutedEventArgs e)
     {
         // Mica background with accents following the system; accents are left unchanged in

@@ -241,7 +241,7 @@ public class MonitorDeviceViewModel : ViewModel, IActivatableViewModel
 
             this.nfcReaderService.DeviceChanged
                 .Where(_ => Device.DataStream == null)
-                .Select(_ => new SelectDevicesViewModel())
+                .Select(_ => (IRoutableViewModel)new SelectDevicesViewModel())
                 .InvokeCommand(this.navigationService.Navigate).DisposeWith(d);
         });
     }

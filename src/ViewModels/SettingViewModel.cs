@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using Wpf.Ui.Input;
 
 using TelbeRia.Abstrac.ViewModels;
 using TelbeRia.Models;

@@ -1,0 +1,10 @@
+namespace TelbeRia.Models;
+
+public enum Browsers
+{
+    Default,
+    Edge,
+    Chrome,
+    Firefox,
+    Custom
+}

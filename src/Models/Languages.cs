@@ -1,0 +1,7 @@
+namespace TelbeRia.Models;
+
+public enum Languages
+{
+    English,
+    Thai
+}

@@ -15,7 +15,7 @@ public class NavigationService : ReactiveObject
     public RoutingState Router { get; } = new();
 
     /// <summary>
-    /// Replaces the page shown. Resetting the stack, unlike a plain push, fires the old page's
+    /// Shows a page. A push, unlike NavigateAndReset, fires the old page's
     /// WhenNavigatingFromObservable, which the monitor page needs to close its port.
     /// </summary>
     public ReactiveCommand<IRoutableViewModel, Unit> Navigate { get; }
@@ -25,7 +25,7 @@ public class NavigationService : ReactiveObject
     public NavigationService()
     {
         Navigate = ReactiveCommand.CreateFromObservable<IRoutableViewModel, Unit>(page =>
-            Router.NavigateAndReset.Execute(page).Select(_ => Unit.Default));
+            Router.Navigate.Execute(page).Select(_ => Unit.Default));
 
         currentPageTitle = Router.CurrentViewModel
             .Select(page => (page as ViewModel)?.PageTitle ?? string.Empty)

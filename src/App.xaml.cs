@@ -3,6 +3,8 @@ using System.Reactive.Linq;
 using System.Windows;
 using TelbeRia.Models;
 using TelbeRia.Services;
+using TelbeRia.ViewModels;
+using TelbeRia.Views;
 using ReactiveUI;
 using Serilog;
 using Serilog.Core;
@@ -36,6 +38,9 @@ public partial class App
         Locator.CurrentMutable.RegisterConstant(new NavigationService());
         Locator.CurrentMutable.RegisterConstant(new NfcReaderService());
         Locator.CurrentMutable.RegisterViewsForViewModels(System.Reflection.Assembly.GetCallingAssembly());
+        // SettingPageBase can't be abstract, as its XAML root carries a name, so the scan above
+        // registers it after SettingPage; the router must find the page itself.
+        Locator.CurrentMutable.Register<IViewFor<SettingViewModel>>(() => new SettingPage());
 
         // Every level goes to the debug output, but only errors and above reach the Windows
         // Application event log.

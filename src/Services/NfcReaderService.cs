@@ -82,7 +82,8 @@ public class NfcReaderService
             }
         };
 
-        device.DataStream = lines.AsObservable();
+        // Lines arrive on the port's own thread; the monitor page's properties are bound to views.
+        device.DataStream = lines.ObserveOn(RxApp.MainThreadScheduler);
         device.Close = () =>
         {
             port.Close();

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Text.Json.Serialization;
 using ReactiveUI;
 
@@ -49,7 +50,7 @@ public class BrowserConfig : ReactiveObject
     #endregion
 
     // PathToUse and IsAvailable follow the three stored values, so each change announces them too.
-    private void SetAndRaisePathToUse<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string? propertyName = null)
+    private void SetAndRaisePathToUse<T>(ref T field, T value, [CallerMemberName] string? propertyName = null)
     {
         this.RaiseAndSetIfChanged(ref field, value, propertyName);
         this.RaisePropertyChanged(nameof(PathToUse));

@@ -11,7 +11,7 @@ public abstract class RxUiWindow<TViewModel> : UiWindow, IViewFor<TViewModel>
     /// Backs ViewModel with a dependency property so XAML bindings and styles can set it.
     /// </summary>
     public static readonly DependencyProperty ViewModelProperty =
-        DependencyProperty.Register(nameof(ViewModel), typeof(TViewModel), typeof(ReactiveWindow<TViewModel>), new PropertyMetadata(null));
+        DependencyProperty.Register(nameof(ViewModel), typeof(TViewModel), typeof(RxUiWindow<TViewModel>), new PropertyMetadata(null));
 
     public TViewModel? BindingRoot => ViewModel;
 

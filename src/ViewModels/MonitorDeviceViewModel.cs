@@ -172,7 +172,8 @@ public class MonitorDeviceViewModel : ViewModel, IActivatableViewModel
                             {
                                 try
                                 {
-                                    if (UseEmergencyAccess && !string.IsNullOrWhiteSpace(EmergencyAccessCode))
+                                    // The code goes out only over https, so it never travels in the clear.
+                                    if (UseEmergencyAccess && !string.IsNullOrWhiteSpace(EmergencyAccessCode) && url.Scheme == Uri.UriSchemeHttps)
                                     {
                                         var builder = new UriBuilder(url);
                                         var query = HttpUtility.ParseQueryString(builder.Query);
@@ -231,8 +232,10 @@ public class MonitorDeviceViewModel : ViewModel, IActivatableViewModel
                                             break;
                                     }
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
+                                    this.Log().Error(ex);
+                                    _ = this.dialogService.ShowDialog(new(ApplicationString.Error, ex.Message));
                                 }
                             }).DisposeWith(d);
 

@@ -144,7 +144,7 @@ public class MonitorDeviceViewModel : ViewModel, IActivatableViewModel
 
         this.WhenActivated(d =>
         {
-            var comPortViewModel = Device.DataStream?.Select(s =>
+            var scannedUrlStream = Device.DataStream?.Select(s =>
                                                    {
                                                        if (!s.Trim().StartsWith("https://") && !s.Trim().StartsWith("http://"))
                                                        {
@@ -161,13 +161,13 @@ public class MonitorDeviceViewModel : ViewModel, IActivatableViewModel
                                                    .RefCount();
 
 
-            if (comPortViewModel != null)
+            if (scannedUrlStream != null)
             {
-                comPortViewModel.Select(uri => HttpUtility.ParseQueryString(uri.Query)["u"] ?? string.Empty)
+                scannedUrlStream.Select(uri => HttpUtility.ParseQueryString(uri.Query)["u"] ?? string.Empty)
                                 .ToPropertyEx(this, v => v.LastReadUuid).DisposeWith(d);
             }
 
-            comPortViewModel?.Where(_ => AutoLaunchBrowser)
+            scannedUrlStream?.Where(_ => AutoLaunchBrowser)
                             .Subscribe(url =>
                             {
                                 try

@@ -62,24 +62,24 @@ namespace TelbeRia.ViewModels
             {
                 var application = OpenFilePicker();
                 // A cancelled picker returns null and leaves the existing path untouched.
-                if (application is not null) Configuration.EdgeConfig.Path = application ?? "";
+                if (application is not null) Configuration.EdgeConfig.Path = application;
             });
             FirefoxSelectPath = ReactiveCommand.Create(() =>
             {
                 var application = OpenFilePicker();
-                if (application is not null) Configuration.FirefoxConfig.Path = application ?? "";
+                if (application is not null) Configuration.FirefoxConfig.Path = application;
 
             });
             ChromeSelectPath = ReactiveCommand.Create(() =>
             {
                 var application = OpenFilePicker();
-                if (application is not null) Configuration.ChromeConfig.Path = application ?? "";
+                if (application is not null) Configuration.ChromeConfig.Path = application;
 
             });
             CustomSelectPath = ReactiveCommand.Create(() =>
             {
                 var application = OpenFilePicker();
-                if (application is not null) Configuration.CustomConfig.Path = application ?? "";
+                if (application is not null) Configuration.CustomConfig.Path = application;
             });
             // Order matters: the edited copy is applied before the port rescan, so device filters
             // take effect, and only then written to disk.
@@ -124,7 +124,7 @@ namespace TelbeRia.ViewModels
                {
                    var path = BrowserHelper.DetectBrowser(Browsers.Edge);
                    // A failed detection keeps the previously detected path instead of clearing it.
-                   if (path is not null) Configuration.EdgeConfig.AutoDetectedPath = path ?? "";
+                   if (path is not null) Configuration.EdgeConfig.AutoDetectedPath = path;
                }).DisposeWith(d);
 
                 this.WhenAnyValue(vm => vm.Configuration.ChromeConfig.AutoDetect)
@@ -132,7 +132,7 @@ namespace TelbeRia.ViewModels
               .Subscribe((useAutoDetect) =>
               {
                   var path = BrowserHelper.DetectBrowser(Browsers.Chrome);
-                  if (path is not null) Configuration.ChromeConfig.AutoDetectedPath = path ?? "";
+                  if (path is not null) Configuration.ChromeConfig.AutoDetectedPath = path;
               }).DisposeWith(d);
 
                 this.WhenAnyValue(vm => vm.Configuration.FirefoxConfig.AutoDetect)
@@ -140,7 +140,7 @@ namespace TelbeRia.ViewModels
               .Subscribe((useAutoDetect) =>
               {
                   var path = BrowserHelper.DetectBrowser(Browsers.Firefox);
-                  if (path is not null) Configuration.FirefoxConfig.AutoDetectedPath = path ?? "";
+                  if (path is not null) Configuration.FirefoxConfig.AutoDetectedPath = path;
               }).DisposeWith(d);
 
 

@@ -31,6 +31,6 @@ namespace TelbeRia.Services
                 this.RightButtonText = RightButtonText;
             }
         }
-    };
+    }
 
 }

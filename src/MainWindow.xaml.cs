@@ -37,7 +37,7 @@ public partial class MainWindow
         Watcher.Watch(
             this,                          // Window class
             BackgroundType.Mica,           // Background type
-            true    ,                     // Whether to change accents automatically
+            true,                          // Whether to change accents automatically
             false                          // Do not change in high accessibility mode
         );
     }

@@ -17,7 +17,7 @@ public class MainWindowViewModel : ReactiveObject, IScreen
     #endregion
 
     public RoutingState Router => navigationService.Router;
-    public string        Title;
+    public string Title;
 
     #region Constructor
 
@@ -26,7 +26,7 @@ public class MainWindowViewModel : ReactiveObject, IScreen
         Locator.CurrentMutable.RegisterConstant<IScreen>(this);
 
         this.navigationService = navigationService ?? Locator.Current.GetService<NavigationService>()!;
-        this.nfcReaderService = nfcReaderService  ?? Locator.Current.GetService<NfcReaderService>()!;
+        this.nfcReaderService = nfcReaderService ?? Locator.Current.GetService<NfcReaderService>()!;
 
         NavigateToSelectDevicesPage = ReactiveCommand.CreateFromObservable(() => this.navigationService.Navigate.Execute(new SelectDevicesViewModel()));
         NavigateToSettingPage = ReactiveCommand.CreateFromObservable(() => this.navigationService.Navigate.Execute(new SettingViewModel()));
@@ -35,8 +35,7 @@ public class MainWindowViewModel : ReactiveObject, IScreen
         this.WhenAnyValue(vm => vm.navigationService.CurrentPageTitle)
             .ToPropertyEx(this, v=>v.CurrentPageTitle, scheduler: RxApp.MainThreadScheduler);
 
-        var ver = Assembly.GetEntryAssembly()?.GetName().Version;
-        Title = $"{ApplicationString.RenveRia_NFC_Reader} {ver}";
+        Title = $"{ApplicationString.RenveRia_NFC_Reader} {Assembly.GetEntryAssembly()?.GetName().Version}";
     }
 
     #endregion

@@ -7,9 +7,6 @@ namespace TelbeRia.Views;
 
 public class AboutPageBase : ReactiveUserControl<AboutViewModel>
 {
-    public AboutPageBase()
-    {
-    }
 }
 
 public partial class AboutPage
